@@ -389,7 +389,7 @@ namespace ToolChange
             if (txtrec.InvokeRequired)
             {
                 var d = new SetTextCallBack(ReceivedText);
-                Invoke(d, new object[] { text });
+                BeginInvoke(d, new object[] { text });
             }
             else
                 txtrec.AppendText(text);
@@ -466,7 +466,14 @@ namespace ToolChange
                 {
                     case var @case when @case == "Tool Change":
                         {
-                            SerialPort1.Write("CT" + Conversions.ToString(Strings.Chr(Conversions.ToInteger(cboToolNo.Text))) + "Ae");
+                            try
+                            {
+                                SerialPort1.Write("CT" + Conversions.ToString(Strings.Chr(Conversions.ToInteger(cboToolNo.Text))) + "Ae");
+                            }
+                            catch (Exception ex)
+                            {
+                                MessageBox.Show(ex.Message);
+                            }
                             break;
                         }
 

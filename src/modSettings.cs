@@ -41,13 +41,14 @@ namespace ToolChange
 			else
 			{
 				MakeNewFile(MainHeading, SettingName, SettingValue);
+				toolChangingDoc.Load(xmlFile);
 			}
 			
 			System.Xml.XmlDocument argdoc = toolChangingDoc;
 			System.Xml.XmlNode node = argdoc.SelectSingleNode("/" + System.Windows.Forms.Application.ProductName + "/" + MainHeading + "/" + SettingName);
 			
 			if (node != null)
-				node.ChildNodes[0].InnerText = SettingValue;
+				node.InnerText = SettingValue;
 			else
 			{
 				toolChangingDoc.Load(xmlFile);

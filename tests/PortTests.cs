@@ -90,6 +90,13 @@ namespace ToolChange.Tests
                 Assert.Equal(sent[i], Device());
                 Assert.Equal("Sent command: 3", form.txtrec.Text);
             }
+            Boxes.Clear();
+            form.cboCommand.SelectedIndex = 0;
+            form.cboToolNo.Text = "abc";
+            form.cmdSendCommand.PerformClick();
+            Assert.Empty(Errors);
+            Assert.Single(Boxes);
+            Assert.Equal("", Device());
         }
 
         [Fact]

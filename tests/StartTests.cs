@@ -46,6 +46,9 @@ namespace ToolChange.Tests
             Assert.Equal("5", modSettings.XMLReadSetting("Placments", "frmMain_Top", "0"));
             Assert.Equal("6", modSettings.XMLReadSetting("Placments", "frmMain_Left", "0"));
             Assert.Equal("9", modSettings.XMLReadSetting("Main", "MaxClips", "8"));
+            modSettings.XMLWriteSettings("Serial", "Port", "");
+            modSettings.XMLWriteSettings("Serial", "Port", "/dev/ttyUSB9");
+            Assert.Equal("/dev/ttyUSB9", ReadSetting("Serial/Port"));
         }
 
         [Fact]
