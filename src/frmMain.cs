@@ -22,7 +22,7 @@ namespace ToolChange
         public frmMain()
         {
             Load += frmMain_Load;
-            Disposed += Form1_Disposed;
+            Disposed += frmMain_Disposed;
             InitializeComponent();
         }
 
@@ -405,7 +405,7 @@ namespace ToolChange
             initiatePort();
         }
 
-        private void Form1_Disposed(object sender, EventArgs e)
+        private void frmMain_Disposed(object sender, EventArgs e)
         {
             modSettings.XMLWriteSettings("Placments", Name + "_Top", Conversions.ToString(Top));
             modSettings.XMLWriteSettings("Placments", Name + "_Left", Conversions.ToString(Left));
