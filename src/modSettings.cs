@@ -44,8 +44,7 @@ namespace ToolChange
 				toolChangingDoc.Load(xmlFile);
 			}
 			
-			System.Xml.XmlDocument argdoc = toolChangingDoc;
-			System.Xml.XmlNode node = argdoc.SelectSingleNode("/" + System.Windows.Forms.Application.ProductName + "/" + MainHeading + "/" + SettingName);
+			System.Xml.XmlNode node = toolChangingDoc.SelectSingleNode("/" + System.Windows.Forms.Application.ProductName + "/" + MainHeading + "/" + SettingName);
 			
 			if (node != null)
 				node.InnerText = SettingValue;
@@ -53,8 +52,6 @@ namespace ToolChange
 			{
 				toolChangingDoc.Load(xmlFile);
 				System.Xml.XmlElement root = toolChangingDoc.DocumentElement;
-				
-				System.Xml.XmlElement toolChanger = toolChangingDoc.DocumentElement;
 				
 				System.Xml.XmlNode nodeTop = toolChangingDoc.SelectSingleNode("/" + System.Windows.Forms.Application.ProductName + "/" + MainHeading);
 				
@@ -98,9 +95,6 @@ namespace ToolChange
 			xmlWriter.WriteEndDocument();
 			xmlWriter.Flush();
 			xmlWriter.Close();
-            var doc = new System.Xml.XmlDocument();
-            doc.PreserveWhitespace = true;
-            Console.Write(doc.InnerXml);
 		}
 	}
 }
